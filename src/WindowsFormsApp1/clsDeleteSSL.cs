@@ -205,7 +205,7 @@ namespace WindowsFormsApp1
                         // Update IIS binding with the matching SSL certificate
                         Console.WriteLine($"Updating SSL certificate for binding {binding.EndPoint} on site '{site.Name}' with certificate for '{matchingCert.Subject}'");
                         message = message + $"\nUpdating SSL certificate for binding {binding.EndPoint} on site '{site.Name}' with certificate for '{matchingCert.Subject}'";
-                        message = message + $"\nOld value  {binding.CertificateHash}";
+                        message = message + $"\nOld value  {(binding.CertificateHash != null ? BitConverter.ToString(binding.CertificateHash).Replace("-", "") : null)}";
                         binding.CertificateHash = null;
                         // The hex thumbprint is turned into the raw bytes that IIS stores as the
                         // certificate hash.

@@ -20,7 +20,7 @@ namespace WindowsFormsApp1.Tests
                     "<binding protocol='https' bindingInformation='*:8443:' certificateHash='0123456789ABCDEF0123456789ABCDEF01234567' />" +
                     "</bindings></site>");
 
-                clsDeleteSSL.setLatestCertificateInIIS();
+                string message = clsDeleteSSL.setLatestCertificateInIIS();
 
                 var bindings = XDocument.Load(path).Descendants("binding").ToList();
                 Assert.Equal(newest, (string)bindings[0].Attribute("certificateHash"));
@@ -28,6 +28,7 @@ namespace WindowsFormsApp1.Tests
                 Assert.Equal("1", (string)bindings[0].Attribute("sslFlags"));
                 Assert.Equal("0123456789ABCDEF0123456789ABCDEF01234567", (string)bindings[1].Attribute("certificateHash"));
                 Assert.Null(bindings[1].Attribute("sslFlags"));
+                Assert.Contains("Old value  0123456789ABCDEF0123456789ABCDEF01234567", message);
             }
         }
 

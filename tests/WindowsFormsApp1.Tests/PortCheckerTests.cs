@@ -38,6 +38,7 @@ namespace WindowsFormsApp1.Tests
             finally
             {
                 listeners.Kill();
+                Directory.Delete(certificate, true);
             }
         }
 

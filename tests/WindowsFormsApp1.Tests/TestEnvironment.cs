@@ -47,6 +47,7 @@ namespace WindowsFormsApp1.Tests
             return folder;
         }
     }
+
     /// <summary>Certificates added to the machine's stores by a test, removed again at its end.</summary>
     sealed class TemporaryCertificates : IDisposable
     {

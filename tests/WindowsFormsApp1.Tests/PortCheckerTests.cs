@@ -30,7 +30,7 @@ namespace WindowsFormsApp1.Tests
                 {
                     clsPortChecker.FindHttpsPorts(Process.GetProcessById(listeners.Id).ProcessName);
 
-                    string messages = log.WaitFor($"Port: {ports[1]}, Is HTTPS: False");
+                    string messages = log.WaitFor($"Port: {ports[0]}, Is HTTPS:", $"Port: {ports[1]}, Is HTTPS:");
                     Assert.Contains($"Port: {ports[0]}, Is HTTPS: True", messages);
                     Assert.Contains($"Port: {ports[1]}, Is HTTPS: False", messages);
                 }
@@ -50,7 +50,7 @@ namespace WindowsFormsApp1.Tests
             {
                 clsPortChecker.FindPortForAppId(IisAppId);
 
-                string messages = log.WaitFor(": 9443");
+                string messages = log.WaitFor(": 8443", ": 9443");
                 Assert.Contains($"Ports associated with App ID {IisAppId} : 8443", messages);
                 Assert.Contains($"Ports associated with App ID {IisAppId} : 9443", messages);
                 Assert.DoesNotContain("7443", messages);

@@ -88,8 +88,8 @@ namespace WindowsFormsApp1.Tests
             clsLogFile.submitLog = (message, reset, level) => { lock (messages) messages.Add(message); };
         }
 
-        /// <summary>All messages so far, once one of them contains text or ten seconds have passed.</summary>
-        public string WaitFor(string text)
+        /// <summary>All messages so far, once they contain every text (they arrive in any order) or ten seconds have passed.</summary>
+        public string WaitFor(params string[] texts)
         {
             var watch = Stopwatch.StartNew();
             while (true)
@@ -97,7 +97,7 @@ namespace WindowsFormsApp1.Tests
                 string all;
                 lock (messages)
                     all = string.Join("\n", messages);
-                if (all.Contains(text) || watch.Elapsed > TimeSpan.FromSeconds(10))
+                if (Array.TrueForAll(texts, all.Contains) || watch.Elapsed > TimeSpan.FromSeconds(10))
                     return all;
                 Thread.Sleep(20);
             }

@@ -28,8 +28,9 @@ namespace WindowsFormsApp1.Tests
                 for (int entry = 1; entry <= 102; entry++)
                     clsLogFile.toLog(5, $"{run} entry {entry};");
 
-                Assert.Contains($"{run} entry 102;", log.WaitFor($"{run} entry 102;"));
-                Assert.Contains($"{run} entry 1;", log.WaitFor($"{run} entry 1;"));
+                string messages = log.WaitFor($"{run} entry 1;", $"{run} entry 102;");
+                Assert.Contains($"{run} entry 1;", messages);
+                Assert.Contains($"{run} entry 102;", messages);
             }
             var files = LogFiles().Except(before).Select(Read).ToList();
             var first = files.Single(text => text.Contains($"{run} entry 1;"));

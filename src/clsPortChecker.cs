@@ -99,6 +99,8 @@ public class clsPortChecker
             using (var tcpClient = new TcpClient())
             {
                 tcpClient.Connect(host, port);
+                // A listener that never answers the hello ends the handshake after five seconds.
+                tcpClient.ReceiveTimeout = 5000;
                 using (var sslStream = new SslStream(tcpClient.GetStream(), false, ValidateServerCertificate))
                 {
                     sslStream.AuthenticateAsClient(host);
@@ -223,6 +225,8 @@ public class clsPortChecker
                     // Check if the line contains the hostname:port
                     if (loopLine.Contains("Hostname:port"))
                     {
+                        // Each entry starts without a port, so none is kept from an earlier entry.
+                        hostnameAppIDPortLine = null;
                         // A host of two characters or fewer disables the filter, so any hostname
                         // entry is accepted; otherwise the match is a substring test.
                         if (!(host.Length <= 2))
@@ -243,19 +247,19 @@ public class clsPortChecker
 
                     else if (loopLine.Contains("IP:port"))
                     {
+                        hostnameAppIDPortLine = null;
                         continue;
                     }
                     else if (loopLine.Contains("Application ID"))
                     {
                         // targetAppId is matched case-sensitively as a substring; the port used is
-                        // the one from the latest accepted hostname line, which IP:port headers
-                        // leave unchanged.
+                        // the one from this entry's hostname line, if it was accepted.
                         if (loopLine.Contains(targetAppId))
                         {
                             if (hostnameAppIDPortLine == null)
                             {
-                                // An Application ID line that comes before any accepted hostname
-                                // line is ignored.
+                                // An Application ID line of an IP:port entry or of a hostname
+                                // entry that was not accepted is ignored.
                                 continue;
                             }
                             // Assuming the format is "Application ID : <application-id>"

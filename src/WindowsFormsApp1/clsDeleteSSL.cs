@@ -189,9 +189,11 @@ namespace WindowsFormsApp1
                         Console.WriteLine("Processing binding for domain: " + domain);
                         message = message + ("\nProcessing binding for domain: " + domain);
 
-                        // Find by matching 'IssuedTo' (subject name) with the end of the domain
+                        // Find by matching 'IssuedTo' (subject name) with the end of the domain;
+                        // the longest match wins, so a subdomain gets its own certificate first
                         var matchingCert = latestCerts
                             .Where(cert => domain.EndsWith(cert.Key, StringComparison.OrdinalIgnoreCase))
+                            .OrderByDescending(cert => cert.Key.Length)
                             .Select(cert => cert.Value)
                             .FirstOrDefault();
 

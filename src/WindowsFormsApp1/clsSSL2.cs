@@ -40,10 +40,9 @@ namespace WindowsFormsApp1
 
                                 if (thumbprint != null)
                                 {
-                                    // Only the WebHosting store is searched, so a certificate held
-                                    // in the personal store counts as missing and a new one is
-                                    // requested.
-                                    X509Certificate2 cert = GetCertificateFromWebHostingStore(thumbprint);
+                                    // The WebHosting store is searched first, then the personal
+                                    // store, where setLatestCertificateInIIS binds certificates.
+                                    X509Certificate2 cert = GetCertificateFromWebHostingStore(thumbprint) ?? GetCertificateByThumbprint(thumbprint);
                                     if (cert != null)
                                     {
                                         // Check if the certificate expires within the next 15 days
@@ -61,7 +60,7 @@ namespace WindowsFormsApp1
                                     }
                                     else
                                     {
-                                        // Certificate is not found in the WebHosting store, so install it
+                                        // Certificate is not found in either store, so install it
                                         Console.WriteLine($"No certificate found for {domain}. Creating SSL certificate...");
                                         message = message + "\n" + $"{domain} No certificate found. Creating SSL certificate...";
                                         message = message + InstallSSLCertificate(wacsPath, domain);

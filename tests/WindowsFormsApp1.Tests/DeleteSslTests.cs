@@ -14,10 +14,12 @@ namespace WindowsFormsApp1.Tests
             {
                 certificates.Add("My", "example.test", 30);
                 string newest = certificates.Add("My", "example.test", 60).Thumbprint;
+                string own = certificates.Add("My", "www.example.test", 20).Thumbprint;
                 string path = TestEnvironment.UseConfig(
                     "<site name='a'><bindings>" +
-                    "<binding protocol='https' bindingInformation='*:443:www.example.test' certificateHash='0123456789ABCDEF0123456789ABCDEF01234567' certificateStoreName='WebHosting' />" +
+                    "<binding protocol='https' bindingInformation='*:443:shop.example.test' certificateHash='0123456789ABCDEF0123456789ABCDEF01234567' certificateStoreName='WebHosting' />" +
                     "<binding protocol='https' bindingInformation='*:8443:' certificateHash='0123456789ABCDEF0123456789ABCDEF01234567' />" +
+                    "<binding protocol='https' bindingInformation='*:443:www.example.test' />" +
                     "</bindings></site>");
 
                 string message = clsDeleteSSL.setLatestCertificateInIIS();
@@ -28,6 +30,7 @@ namespace WindowsFormsApp1.Tests
                 Assert.Equal("1", (string)bindings[0].Attribute("sslFlags"));
                 Assert.Equal("0123456789ABCDEF0123456789ABCDEF01234567", (string)bindings[1].Attribute("certificateHash"));
                 Assert.Null(bindings[1].Attribute("sslFlags"));
+                Assert.Equal(own, (string)bindings[2].Attribute("certificateHash"));
                 Assert.Contains("Old value  0123456789ABCDEF0123456789ABCDEF01234567", message);
             }
         }

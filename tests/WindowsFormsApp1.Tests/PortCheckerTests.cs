@@ -1,5 +1,7 @@
+using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace WindowsFormsApp1.Tests
@@ -28,11 +30,13 @@ namespace WindowsFormsApp1.Tests
                 string[] ports = listeners.StandardOutput.ReadLine().Split(' ');
                 using (var log = new LogCapture())
                 {
-                    clsPortChecker.FindHttpsPorts(Process.GetProcessById(listeners.Id).ProcessName);
+                    string name = Process.GetProcessById(listeners.Id).ProcessName;
+                    Assert.True(Task.Run(() => clsPortChecker.FindHttpsPorts(name)).Wait(TimeSpan.FromSeconds(30)));
 
-                    string messages = log.WaitFor($"Port: {ports[0]}, Is HTTPS:", $"Port: {ports[1]}, Is HTTPS:");
+                    string messages = log.WaitFor($"Port: {ports[0]}, Is HTTPS:", $"Port: {ports[1]}, Is HTTPS:", $"Port: {ports[2]}, Is HTTPS:");
                     Assert.Contains($"Port: {ports[0]}, Is HTTPS: True", messages);
                     Assert.Contains($"Port: {ports[1]}, Is HTTPS: False", messages);
+                    Assert.Contains($"Port: {ports[2]}, Is HTTPS: False", messages);
                 }
             }
             finally
@@ -64,6 +68,25 @@ namespace WindowsFormsApp1.Tests
 
             Assert.Equal("9443", clsPortChecker.FindPortForAppId2(IisAppId, "b.example.test"));
             Assert.Equal("", clsPortChecker.FindPortForAppId2("00000000-0000-0000-0000-000000000000", ""));
+
+            // Another program's entry comes first in HTTP.sys's table, which IIS's stand-in can't write.
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "netsh"), "#!/bin/sh\nprintf '" +
+                "    Hostname:port : a.example.test:7443\\n    Application ID : {11111111-1111-1111-1111-111111111111}\\n\\n" +
+                $"    Hostname:port : b.example.test:9443\\n    Application ID : {{{IisAppId}}}\\n'\n");
+            Process.Start("chmod", $"+x \"{folder}/netsh\"").WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
+            try
+            {
+                Assert.Equal("", clsPortChecker.FindPortForAppId2(IisAppId, "a.example.test"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

@@ -22,16 +22,18 @@ namespace WindowsFormsApp1.Tests
         }
 
         [Fact]
-        public void RenewRenewsWhatEndsWithin15DaysOrIsMissingFromWebHosting()
+        public void RenewRenewsWhatEndsWithin15DaysOrIsMissingFromBothStores()
         {
             using (var certificates = new TemporaryCertificates())
             {
                 string soon = certificates.Add("WebHosting", "soon.example.test", 5).Thumbprint;
                 string later = certificates.Add("WebHosting", "later.example.test", 60).Thumbprint;
+                string personal = certificates.Add("My", "personal.example.test", 60).Thumbprint;
                 TestEnvironment.UseConfig(
                     "<site name='a'><bindings>" +
                     $"<binding protocol='https' bindingInformation='*:443:soon.example.test' certificateHash='{soon}' />" +
                     $"<binding protocol='https' bindingInformation='*:443:later.example.test' certificateHash='{later}' />" +
+                    $"<binding protocol='https' bindingInformation='*:443:personal.example.test' certificateHash='{personal}' />" +
                     "<binding protocol='https' bindingInformation='*:443:gone.example.test' certificateHash='0123456789ABCDEF0123456789ABCDEF01234567' />" +
                     "</bindings></site>");
 
@@ -41,6 +43,7 @@ namespace WindowsFormsApp1.Tests
                 Assert.Contains("certificate requested for soon.example.test", message);
                 Assert.Contains("later.example.test Certificate valid until", message);
                 Assert.DoesNotContain("certificate requested for later.example.test", message);
+                Assert.Contains("personal.example.test Certificate valid until", message);
                 Assert.Contains("gone.example.test No certificate found. Creating SSL certificate...", message);
                 Assert.Contains("certificate requested for gone.example.test", message);
             }

@@ -18,15 +18,13 @@ internal class clsLogFile
 
     static int count = 0;
 
-    static System.Random rnd = new Random(4);
-
     //===============================================
     static StreamWriter logFile;
     /// <summary>
     /// Suffix for archived and new file names; it is incremented before each new file is opened, so
     /// the first file of a run gets 2.
     /// </summary>
-    static int i = 1;
+    static int fileNumber = 1;
     static string sourcePath = @"C:\NORMETEC Logs\Today\AutoSSL\";
     static string targetPath = @"C:\NORMETEC Logs\Old\AutoSSL\";
 
@@ -44,12 +42,11 @@ internal class clsLogFile
         }
 
         //Archive and remove old Log files
-        string curFile = @"C:\NORMETEC Logs\Today\AutoSSL\log.log";
-        string target3Path = @"C:\NORMETEC Logs\Today\AutoSSL\";
+        string curFile = sourcePath + "log.log";
 
         if (System.IO.File.Exists(curFile))
         {
-            System.IO.File.Move(curFile, target3Path + @"log" + i.ToString() + ".log");
+            System.IO.File.Move(curFile, sourcePath + @"log" + fileNumber.ToString() + ".log");
         }
 
 
@@ -59,7 +56,7 @@ internal class clsLogFile
         // archive folder under the same name.
         foreach (FileInfo fi in di.GetFiles())
         {
-            System.IO.File.Move(@"" + sourcePath + fi.Name, @"" + targetPath + fi.Name);
+            System.IO.File.Move(sourcePath + fi.Name, targetPath + fi.Name);
         }
     }
 
@@ -70,17 +67,16 @@ internal class clsLogFile
         try
         {
             count++;
-            bool newLog = true;
 
             if (logFile != null)
                 logFile.WriteLine(Environment.NewLine + "                          " + String.Format("{0:hh:mm:ss tt}", DateTime.Now) + Environment.NewLine + message);
             else
             {
-                i++;
+                fileNumber++;
 
-                // The name carries a 12-hour timestamp to the second plus i, so files opened
-                // within the same second still get different names.
-                logFile = new StreamWriter(sourcePath + @"\zlogFile" + String.Format("{0:yyyy-MM-dd hhmmss}", DateTime.Now) + " " + i.ToString() + ".txt");
+                // The name carries a 12-hour timestamp to the second plus fileNumber, so files
+                // opened within the same second still get different names.
+                logFile = new StreamWriter(sourcePath + @"\zlogFile" + String.Format("{0:yyyy-MM-dd hhmmss}", DateTime.Now) + " " + fileNumber.ToString() + ".txt");
 
                 logFile.WriteLine(System.Windows.Forms.Application.UserAppDataPath);
 

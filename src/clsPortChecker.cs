@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Net.Security;
@@ -189,7 +188,7 @@ public class clsPortChecker
     /// Returns the port of the first accepted hostname entry followed by an Application ID line
     /// containing targetAppId, or an empty string when none is found or netsh fails.
     /// </summary>
-    public static string FindPortForAppId2(string targetAppId, string host)
+    public static string FindPortForAppIdAndHost(string targetAppId, string host)
     {
         try
         {
@@ -210,13 +209,11 @@ public class clsPortChecker
             process.WaitForExit();
 
             string[] lines = output.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-            List<string> extractedLines = new List<string>(); ;
             try
             {
                 // Extract the hostname and application ID from the netsh output
 
-                string hostnameAppIDPortLine = null;
-                bool appIDFound = false;
+                string hostnamePort = null;
 
                 // A line such as "Hostname:port : example.com:443" splits on ':' into four parts;
                 // the last part, "443", is the value kept.
@@ -226,7 +223,7 @@ public class clsPortChecker
                     if (loopLine.Contains("Hostname:port"))
                     {
                         // Each entry starts without a port, so none is kept from an earlier entry.
-                        hostnameAppIDPortLine = null;
+                        hostnamePort = null;
                         // A host of two characters or fewer disables the filter, so any hostname
                         // entry is accepted; otherwise the match is a substring test.
                         if (!(host.Length <= 2))
@@ -234,20 +231,20 @@ public class clsPortChecker
                             if (loopLine.Contains(host))
                             {
                                 // Assuming the format is "Hostname:port : <hostname>:<port>"
-                                hostnameAppIDPortLine = loopLine.Split(':')[3].Trim();
+                                hostnamePort = loopLine.Split(':')[3].Trim();
                             }
                         }
                         else
                         {
                             // Assuming the format is "Hostname:port : <hostname>:<port>"
-                            hostnameAppIDPortLine = loopLine.Split(':')[3].Trim();
+                            hostnamePort = loopLine.Split(':')[3].Trim();
                         }
                     }
                     // Check if the line contains the Application ID
 
                     else if (loopLine.Contains("IP:port"))
                     {
-                        hostnameAppIDPortLine = null;
+                        hostnamePort = null;
                         continue;
                     }
                     else if (loopLine.Contains("Application ID"))
@@ -256,23 +253,22 @@ public class clsPortChecker
                         // the one from this entry's hostname line, if it was accepted.
                         if (loopLine.Contains(targetAppId))
                         {
-                            if (hostnameAppIDPortLine == null)
+                            if (hostnamePort == null)
                             {
                                 // An Application ID line of an IP:port entry or of a hostname
                                 // entry that was not accepted is ignored.
                                 continue;
                             }
                             // Assuming the format is "Application ID : <application-id>"
-                            appIDFound = true;
-                            clsLogFile.toLog(5, "Ports associated with App ID " + targetAppId + " : " + hostnameAppIDPortLine);
-                            return hostnameAppIDPortLine;
+                            clsLogFile.toLog(5, "Ports associated with App ID " + targetAppId + " : " + hostnamePort);
+                            return hostnamePort;
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                Console.WriteLine($"Error reading the file: {ex.Message}"); ;
+                Console.WriteLine($"Error reading the file: {ex.Message}");
             }
             return "";
 

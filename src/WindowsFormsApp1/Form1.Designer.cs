@@ -42,7 +42,7 @@ namespace WindowsFormsApp1
             this.btnFindPortForAppId = new System.Windows.Forms.Button();
             this.lblHost = new System.Windows.Forms.Label();
             this.txtHost = new System.Windows.Forms.TextBox();
-            this.btnFindPortForAppId2 = new System.Windows.Forms.Button();
+            this.btnFindPortForAppIdAndHost = new System.Windows.Forms.Button();
             this.txtLog = new System.Windows.Forms.TextBox();
             this.SuspendLayout();
             // 
@@ -166,15 +166,15 @@ namespace WindowsFormsApp1
             this.txtHost.Size = new System.Drawing.Size(200, 20);
             this.txtHost.TabIndex = 13;
             // 
-            // btnFindPortForAppId2
+            // btnFindPortForAppIdAndHost
             // 
-            this.btnFindPortForAppId2.Location = new System.Drawing.Point(330, 146);
-            this.btnFindPortForAppId2.Name = "btnFindPortForAppId2";
-            this.btnFindPortForAppId2.Size = new System.Drawing.Size(200, 23);
-            this.btnFindPortForAppId2.TabIndex = 14;
-            this.btnFindPortForAppId2.Text = "Find port for application ID and host";
-            this.btnFindPortForAppId2.UseVisualStyleBackColor = true;
-            this.btnFindPortForAppId2.Click += new System.EventHandler(this.button_Click);
+            this.btnFindPortForAppIdAndHost.Location = new System.Drawing.Point(330, 146);
+            this.btnFindPortForAppIdAndHost.Name = "btnFindPortForAppIdAndHost";
+            this.btnFindPortForAppIdAndHost.Size = new System.Drawing.Size(200, 23);
+            this.btnFindPortForAppIdAndHost.TabIndex = 14;
+            this.btnFindPortForAppIdAndHost.Text = "Find port for application ID and host";
+            this.btnFindPortForAppIdAndHost.UseVisualStyleBackColor = true;
+            this.btnFindPortForAppIdAndHost.Click += new System.EventHandler(this.button_Click);
             // 
             // txtLog
             // 
@@ -208,7 +208,7 @@ namespace WindowsFormsApp1
             this.Controls.Add(this.btnFindPortForAppId);
             this.Controls.Add(this.lblHost);
             this.Controls.Add(this.txtHost);
-            this.Controls.Add(this.btnFindPortForAppId2);
+            this.Controls.Add(this.btnFindPortForAppIdAndHost);
             this.Controls.Add(this.txtLog);
             this.Name = "Form1";
             this.Text = "AutoSSL";
@@ -235,7 +235,7 @@ namespace WindowsFormsApp1
         private System.Windows.Forms.Button btnFindPortForAppId;
         private System.Windows.Forms.Label lblHost;
         private System.Windows.Forms.TextBox txtHost;
-        private System.Windows.Forms.Button btnFindPortForAppId2;
+        private System.Windows.Forms.Button btnFindPortForAppIdAndHost;
         private System.Windows.Forms.TextBox txtLog;
     }
 }

@@ -75,8 +75,8 @@ namespace WindowsFormsApp1
                     clsPortChecker.FindHttpsPorts(txtProcessName.Text);
                 else if (sender == btnFindPortForAppId)
                     clsPortChecker.FindPortForAppId(txtAppId.Text);
-                else if (sender == btnFindPortForAppId2)
-                    clsLogFile.toLog(5, clsPortChecker.FindPortForAppId2(txtAppId.Text, txtHost.Text));
+                else if (sender == btnFindPortForAppIdAndHost)
+                    clsLogFile.toLog(5, clsPortChecker.FindPortForAppIdAndHost(txtAppId.Text, txtHost.Text));
             }
             catch (Exception ex)
             {

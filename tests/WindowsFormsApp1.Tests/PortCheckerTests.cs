@@ -62,12 +62,12 @@ namespace WindowsFormsApp1.Tests
         }
 
         [Fact]
-        public void FindPortForAppId2KeepsToItsHostAndFindsNoneForAnUnknownId()
+        public void FindPortForAppIdAndHostKeepsToItsHostAndFindsNoneForAnUnknownId()
         {
             TestEnvironment.UseConfig(Sites);
 
-            Assert.Equal("9443", clsPortChecker.FindPortForAppId2(IisAppId, "b.example.test"));
-            Assert.Equal("", clsPortChecker.FindPortForAppId2("00000000-0000-0000-0000-000000000000", ""));
+            Assert.Equal("9443", clsPortChecker.FindPortForAppIdAndHost(IisAppId, "b.example.test"));
+            Assert.Equal("", clsPortChecker.FindPortForAppIdAndHost("00000000-0000-0000-0000-000000000000", ""));
 
             // Another program's entry comes first in HTTP.sys's table, which IIS's stand-in can't write.
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
@@ -80,7 +80,7 @@ namespace WindowsFormsApp1.Tests
             Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
             try
             {
-                Assert.Equal("", clsPortChecker.FindPortForAppId2(IisAppId, "a.example.test"));
+                Assert.Equal("", clsPortChecker.FindPortForAppIdAndHost(IisAppId, "a.example.test"));
             }
             finally
             {

@@ -2,7 +2,6 @@ using Microsoft.Web.Administration;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 namespace WindowsFormsApp1
@@ -99,7 +98,7 @@ namespace WindowsFormsApp1
         public static string stopIIS()
         {
             // Stop IIS process
-            var iisProcesses = Process.GetProcessesByName(Path.GetFileNameWithoutExtension("InetMgr"));
+            var iisProcesses = Process.GetProcessesByName("InetMgr");
             if (iisProcesses.Length > 0)
             {
                 foreach (var process in iisProcesses)
